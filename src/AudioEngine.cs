@@ -32,10 +32,12 @@ public static class AudioEngine
 
         if (version < RequiredFmodVersion)
         {
+           system.release();
            throw new System.ApplicationException("Error! You are using an old version of FMOD " + version.ToString("X") + ". This program requires " + RequiredFmodVersion.ToString("X") + ".");
         }
         
         result = system.init(32, INITFLAG.NORMAL, (IntPtr)0);
+        if (result != RESULT.OK) system.release();
         ErrCheck(result);
 
         soundDictionary = new Dictionary<string, Sound>();
@@ -55,7 +57,8 @@ public static class AudioEngine
         Sound sound = null;
         RESULT result = system.createSound(path, MODE.DEFAULT, ref sound);
         ErrCheck(result);
-        // Each path can be loaded only once, and a repeated path makes Add throw.
+        // Each path can be loaded only once: a repeated path releases the new sound, then Add throws.
+        if (soundDictionary.ContainsKey(path)) sound.release();
         soundDictionary.Add(path, sound);
     }
 
@@ -99,6 +102,8 @@ public static class AudioEngine
       {
         result = music.release();
         ErrCheck(result);
+        music = null;
+        currentMusicPath = null;
       } 
 
       result = system.createSound(path, (MODE.LOOP_NORMAL | MODE.SOFTWARE | MODE.CREATECOMPRESSEDSAMPLE), ref music);
@@ -136,6 +141,8 @@ public static class AudioEngine
 
         if(music != null)
             music.release();
+        music = null;
+        currentMusicPath = null;
         // The system is released after the sounds it created.
         system.release();
     }

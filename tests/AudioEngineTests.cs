@@ -3,8 +3,7 @@ using System.IO;
 using Audio;
 using Xunit;
 
-// AudioEngine is static and keeps its music across Deinitialize, so the tests stay in one class,
-// each with its own files.
+// AudioEngine is static, so the tests stay in one class, each with its own files.
 public class AudioEngineTests
 {
     static string Run(Action<string, string> job)
@@ -16,19 +15,21 @@ public class AudioEngineTests
         job(first, second);
         AudioEngine.Update();
         AudioEngine.Deinitialize();
-        // Keeps the lines of this test's files: a music track of another test may be released here too.
-        string lines = "";
-        foreach (string line in output.ToString().Split('\n'))
-            if (line.Contains(first) || line.Contains(second) || line == "released system")
-                lines += line.Replace(first, "first").Replace(second, "second") + "\n";
-        return lines;
+        return output.ToString().Replace(first, "first").Replace(second, "second");
     }
 
     [Fact]
     public void DeinitializeReleasesSoundsThenSystem()
     {
-        string output = Run((first, second) => AudioEngine.LoadSound(first));
-        Assert.Equal("created first\nreleased first\nreleased system\n", output);
+        string output = Run((first, second) => {
+            AudioEngine.LoadSound(first);
+            AudioEngine.PlayMusic(second);
+            AudioEngine.Deinitialize();
+            AudioEngine.Initialize();
+            AudioEngine.PlayMusic(second);
+        });
+        Assert.Equal("created first\ncreated second looping\nplayed second\nreleased first\nreleased second\n"
+            + "released system\ncreated second looping\nplayed second\nreleased second\nreleased system\n", output);
     }
 
     [Fact]
@@ -45,7 +46,7 @@ public class AudioEngineTests
     [Fact]
     public void EffectErrors()
     {
-        Run((first, second) => {
+        string output = Run((first, second) => {
             string missing = first + ".missing";
             Exception e = Assert.Throws<ApplicationException>(() => AudioEngine.LoadSound(missing));
             Assert.StartsWith("FMOD error! ERR_FILE_NOTFOUND - ", e.Message);
@@ -54,6 +55,7 @@ public class AudioEngineTests
             AudioEngine.LoadSound(first);
             Assert.Throws<ArgumentException>(() => AudioEngine.LoadSound(first));
         });
+        Assert.Equal("created first\ncreated first\nreleased first\nreleased first\nreleased system\n", output);
     }
 
     [Fact]
@@ -65,8 +67,11 @@ public class AudioEngineTests
             AudioEngine.StopMusic();
             AudioEngine.PlayMusic(first);
             AudioEngine.PlayMusic(second);
+            Assert.Throws<ApplicationException>(() => AudioEngine.PlayMusic(first + ".missing"));
+            AudioEngine.PlayMusic(second);
         });
         Assert.Equal("created first looping\nplayed first\nstopped first\nplayed first\nreleased first\n"
-            + "created second looping\nplayed second\nreleased second\nreleased system\n", output);
+            + "created second looping\nplayed second\nreleased second\ncreated second looping\nplayed second\n"
+            + "released second\nreleased system\n", output);
     }
 }
