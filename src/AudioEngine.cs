@@ -36,7 +36,7 @@ public static class AudioEngine
            throw new System.ApplicationException("Error! You are using an old version of FMOD " + version.ToString("X") + ". This program requires " + RequiredFmodVersion.ToString("X") + ".");
         }
         
-        result = system.init(32, INITFLAG.NORMAL, (IntPtr)0);
+        result = system.init(32, INITFLAG.NORMAL, IntPtr.Zero);
         if (result != RESULT.OK) system.release();
         ErrCheck(result);
 
