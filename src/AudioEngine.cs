@@ -130,11 +130,9 @@ public static class AudioEngine
 
     public static void Deinitialize()
     {
-        Sound sound;
         foreach (KeyValuePair<string, Sound> kvp in soundDictionary)
         {
-            soundDictionary.TryGetValue(kvp.Key, out sound);
-            RESULT result = sound.release();
+            RESULT result = kvp.Value.release();
             ErrCheck(result);
         }
         soundDictionary.Clear();
